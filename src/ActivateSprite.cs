@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Shows toActivate's renderer whenever this component is disabled, including when its object is
+/// deactivated.
+/// </summary>
+public class ActivateSprite : MonoBehaviour {
+
+    public GameObject toActivate;
+
+    private void OnDisable () {
+        toActivate.GetComponent<SpriteRenderer> ().enabled = true;
+    }
+}
