@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using GoogleMobileAds.Api;
 using AudienceNetwork;
+using InterstitialAd = GoogleMobileAds.Api.InterstitialAd;
 
 
 /// <summary>

@@ -83,4 +83,13 @@ public class Const : MonoBehaviour
     public static string TOOTH_1 = "Tooth1";
     public static string XRAY = "XRay";
 
+    /// <summary>
+    /// SoundManager clip indexes that are named rather than passed as numbers.
+    /// </summary>
+    public enum AUDIOS
+    {
+        BTNS = 0,
+        LIGHT = 4
+    }
+
 }
