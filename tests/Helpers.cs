@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -69,25 +70,19 @@ public abstract class EngineTest : IDisposable
         return b;
     }
 
-    /// <summary>The persistent managers as the splash scene holds them, started.</summary>
-    protected static AdvertisementManager Managers()
+    /// <summary>The splash scene as the start builds it, started: the persistent managers.</summary>
+    protected static SimpleHideSplash Managers()
     {
-        var ads = Add<AdvertisementManager>("AdvertisementManager");
-        ads.imageFade = Add<Image>("Fade", ads.gameObject);
-        ads.textLoading = Add<Text>("Loading", ads.gameObject);
-        ads.AdMobInterstitialID_1 = "admob-1";
-        ads.AdMobInterstitialID_2 = "admob-2";
-        ads.AdMobInterstitialID_3 = "admob-3";
-        ads.FacebookInterstitialID_1 = "fb-1";
-        ads.FacebookInterstitialID_2 = "fb-2";
-        ads.FacebookInterstitialID_3 = "fb-3";
-        ads.AdMobBannerID = "banner";
-        var sound = Add<AudioSource>("SoundManager").gameObject.AddComponent<SoundManager>();
-        sound.Clips = Clips(21);
-        var music = Add<AudioSource>("MusicManager").gameObject.AddComponent<MusicManager>();
-        music.Clips = Clips(2);
+        SimpleHideSplash splash = Scenes.Splash();
         Engine.Step();
-        return ads;
+        return splash;
+    }
+
+    /// <summary>Loads the scene, as the game would, and runs its first frame.</summary>
+    protected static void Enter(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Step();
     }
 
     protected static AudioSource SoundSource => SoundManager.instance.GetComponent<AudioSource>();
