@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -23,6 +24,7 @@ public abstract class EngineTest : IDisposable
         GoogleMobileAds.Api.MobileAds.Fill = false;
         AudienceNetwork.InterstitialAd.Fill = false;
         Heyzap.HeyzapAds.Fill = false;
+        Probe.Woken.Clear();
         Console.SetOut(output);
     }
 
@@ -83,6 +85,38 @@ public abstract class EngineTest : IDisposable
     {
         SceneManager.LoadScene(scene);
         Engine.Step();
+    }
+
+    /// <summary>
+    /// The last line a stand-in printed that starts with prefix, or null.
+    /// </summary>
+    protected string Last(string prefix) =>
+        Log.Split('\n').Select(l => l.TrimEnd('\r')).LastOrDefault(l => l.StartsWith(prefix));
+
+    /// <summary>
+    /// An inactive root for a scene's objects; activating it wakes them all, as a scene load
+    /// does once every field is set.
+    /// </summary>
+    protected static GameObject Scene() => Obj("Scene", null, false);
+
+    /// <summary>
+    /// The level frame every treatment scene holds: UiStuff on its canvas, with the fill bar, the
+    /// menus, the lamp and the tools.
+    /// </summary>
+    protected static UiStuff Frame(GameObject scene)
+    {
+        GameObject canvas = Obj("Canvas", scene);
+        canvas.AddComponent<Canvas>();
+        UiStuff ui = canvas.AddComponent<UiStuff>();
+        ui.quitMenu = Obj("QuitMenu", canvas, false);
+        ui.backMenu = Obj("BackMenu", canvas, false);
+        ui.popUpAnim = Obj("PopUpAnim", canvas, false);
+        ui.slideBar = Obj("SlideBar", canvas, false);
+        ui.fillBarFull = Add<Image>("FillBarFull", ui.slideBar);
+        ui.fillBarFull.fillAmount = 0;
+        ui.tools = Obj("Tools", scene, false);
+        ui.deactivate = new GameObject[0];
+        return ui;
     }
 
     protected static AudioSource SoundSource => SoundManager.instance.GetComponent<AudioSource>();
