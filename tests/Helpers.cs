@@ -33,7 +33,7 @@ public abstract class EngineTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
-        Assert.DoesNotContain("Exception:", Log);
+        Assert.False(Log.Contains("Exception:"), Log);
     }
 
     protected static GameObject Obj(string name, GameObject parent = null, bool active = true)
@@ -97,7 +97,14 @@ public abstract class EngineTest : IDisposable
     /// An inactive root for a scene's objects; activating it wakes them all, as a scene load
     /// does once every field is set.
     /// </summary>
-    protected static GameObject Scene() => Obj("Scene", null, false);
+    protected static GameObject Scene()
+    {
+        GameObject scene = Obj("Scene", null, false);
+        GameObject camera = Obj("Main Camera", scene);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        return scene;
+    }
 
     /// <summary>
     /// The level frame every treatment scene holds: UiStuff on its canvas, with the fill bar, the
@@ -115,9 +122,101 @@ public abstract class EngineTest : IDisposable
         ui.fillBarFull = Add<Image>("FillBarFull", ui.slideBar);
         ui.fillBarFull.fillAmount = 0;
         ui.tools = Obj("Tools", scene, false);
-        ui.deactivate = new GameObject[0];
         return ui;
     }
+
+    /// <summary>
+    /// The three patients: sprite, voice and children, the third (index 2) shown while crying.
+    /// </summary>
+    protected static GameObject[] Patients(GameObject scene)
+    {
+        var patients = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject p = patients[i] = Obj("Patient" + (i + 1), scene);
+            p.AddComponent<SpriteRenderer>().sprite = Spr("open" + (i + 1));
+            p.AddComponent<AudioSource>();
+            p.AddComponent<PlayAnimationSound>().Sounds = Clips(6);
+            Obj("Blink", p, false);
+            Obj("Smile", p, false);
+            Obj("Cry", p, false);
+        }
+        return patients;
+    }
+
+    /// <summary>Calm and upset sprites, two a patient.</summary>
+    protected static Sprite[] PatientSprites() =>
+        new[] { Spr("calm1"), Spr("upset1"), Spr("calm2"), Spr("upset2"), Spr("calm3"), Spr("upset3") };
+
+    /// <summary>A draggable tool at a point, as the tool bar holds it.</summary>
+    protected static GameObject Tool(string name, GameObject parent, Vector3 at)
+    {
+        GameObject tool = Obj(name, parent);
+        tool.transform.position = at;
+        tool.AddComponent<SpriteRenderer>();
+        tool.AddComponent<BoxCollider2D>().isTrigger = true;
+        tool.AddComponent<MoveTool>();
+        tool.AddComponent<BlinkAnimation>().enabled = false;
+        return tool;
+    }
+
+    /// <summary>The next tool, waiting with its collider and blink off.</summary>
+    protected static GameObject NextTool(GameObject parent)
+    {
+        GameObject tool = Obj("NextTool", parent);
+        tool.transform.position = new Vector3(-5, -5);
+        tool.AddComponent<SpriteRenderer>();
+        tool.AddComponent<BoxCollider2D>().enabled = false;
+        tool.AddComponent<BlinkAnimation>().enabled = false;
+        return tool;
+    }
+
+    /// <summary>An object with a sprite and a trigger collider at a point.</summary>
+    protected static GameObject Target<T>(string name, GameObject parent, Vector3 at, string tag = "Untagged") where T : Collider2D
+    {
+        GameObject target = Obj(name, parent);
+        target.tag = tag;
+        target.transform.position = at;
+        target.AddComponent<SpriteRenderer>();
+        target.AddComponent<T>().isTrigger = true;
+        return target;
+    }
+
+    /// <summary>A level scene entered with the managers, its frame built, its root not yet active.</summary>
+    protected static GameObject Level(string sceneName)
+    {
+        Managers();
+        Enter(sceneName);
+        GameObject scene = Scene();
+        Frame(scene);
+        return scene;
+    }
+
+    protected static void Begin(GameObject scene)
+    {
+        scene.SetActive(true);
+        Engine.Step();
+    }
+
+    /// <summary>Presses at from, moves the finger to finger and holds it there.</summary>
+    protected static void Drag(Vector3 from, Vector3 finger, float seconds)
+    {
+        Engine.MouseDown(from);
+        Engine.MouseDrag(finger);
+        Engine.Run(seconds);
+    }
+
+    protected static void Release()
+    {
+        Engine.MouseUp();
+        Engine.Step();
+    }
+
+    protected static float Alpha(GameObject go) => go.GetComponent<SpriteRenderer>().color.a;
+
+    protected static bool Greyed(GameObject go) => Alpha(go) == 0.5f;
+
+    protected static bool Enabled<T>(GameObject go) where T : Behaviour => go.GetComponent<T>().enabled;
 
     protected static AudioSource SoundSource => SoundManager.instance.GetComponent<AudioSource>();
     protected static AudioSource MusicSource => MusicManager.instance.GetComponent<AudioSource>();

@@ -99,6 +99,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component
         {
             T component = (T)Activator.CreateInstance(typeof(T), true);
+            World.Deserialize(component);
             Attach(component);
             World.Refresh(this);
             return component;
