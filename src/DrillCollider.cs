@@ -25,7 +25,7 @@ public class DrillCollider : MonoBehaviour
     {
         // Stored patient number is 1-based; patientSpr holds a calm and crying pair per patient,
         // at indices 2i and 2i+1.
-        patientIndex = PlayerPrefs.GetInt(Const.CHOSEN_PATIENT) - 1;
+        patientIndex = PlayerPrefs.GetInt(Const.CHOSEN_PATIENT, 1) - 1;
     }
 
     private void OnTriggerEnter2D(Collider2D col)

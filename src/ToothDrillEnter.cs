@@ -22,7 +22,7 @@ public class ToothDrillEnter : MonoBehaviour {
     void Start () {
         // The tally lives in PlayerPrefs because every tooth has its own instance, and each one
         // resets it to zero on start.
-        patientIndex = PlayerPrefs.GetInt (Const.CHOSEN_PATIENT) - 1;
+        patientIndex = PlayerPrefs.GetInt (Const.CHOSEN_PATIENT, 1) - 1;
         PlayerPrefs.SetInt (Const.TEETH_COUNT, 0);
     }
 
