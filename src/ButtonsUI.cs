@@ -69,6 +69,8 @@ public class ButtonsUI : MonoBehaviour
             this.colorIndex = colorIndex;
             // Resets the per-colour counter so each stain group is counted from zero.
             bacteriaTrigger.count = 0;
+            // BacteriaTrigger turns its tip off after each group; each new colour turns it back on.
+            bacteriaTrigger.gameObject.SetActive(true);
             switch (colorIndex)
             {
                 case 1:

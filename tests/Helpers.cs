@@ -40,6 +40,7 @@ public abstract class EngineTest : IDisposable
     {
         var go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent.transform);
+        go.transform.localPosition = Vector3.zero;
         go.SetActive(active);
         return go;
     }
