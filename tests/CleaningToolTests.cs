@@ -150,7 +150,7 @@ public class CleaningToolTests : EngineTest
             brush.bubbleFoamPref.AddComponent<Probe>();
         }
         brush.patients = Patients(scene);
-        brush.smilingPatients = new[] { Spr("smile1"), Spr("smile2"), Spr("smile3") };
+        brush.smilingPatients = Smiles();
         brush.toDisableTools = new[] { Obj("OtherTools", scene) };
         string[] names = { "TopLeftYellowTeeth", "TopRightYellowTeeth", "BotLeftYellowTeeth", "BotRightYellowTeeth" };
         zones = new GameObject[4];

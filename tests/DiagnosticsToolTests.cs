@@ -226,8 +226,7 @@ public class DiagnosticsToolTests : EngineTest
         GameObject scene = Level("DiagnosticsScene");
         GameObject spray = Tool("FinalSpray", scene, Start);
         SprayScript script = spray.AddComponent<SprayScript>();
-        Button next = Btn("Next", () => { }, scene);
-        next.interactable = false;
+        Button next = NextButton(scene);
         script.nextBtn = next.gameObject;
         script.sparkls = Obj("Sparkles", scene, false);
         script.sprayPref = Engine.Prefab("SprayEffect");
@@ -235,7 +234,7 @@ public class DiagnosticsToolTests : EngineTest
         script.sprayPref.AddComponent<Probe>();
         script.suckerObj = Obj("SuckerObj", scene);
         script.patients = Patients(scene);
-        script.smilingPatient = new[] { Spr("smile1"), Spr("smile2"), Spr("smile3") };
+        script.smilingPatient = Smiles();
         script.repairedTeeth = Obj("RepairedTeeth", scene, false);
         Obj("Hint", Target<BoxCollider2D>("SprayCollider", scene, new Vector3(3, 0)));
         Begin(scene);

@@ -213,6 +213,15 @@ public abstract class EngineTest : IDisposable
         Engine.Step();
     }
 
+    protected static Button NextButton(GameObject scene)
+    {
+        Button next = Btn("Next", () => { }, scene);
+        next.interactable = false;
+        return next;
+    }
+
+    protected static Sprite[] Smiles() => new[] { Spr("smile1"), Spr("smile2"), Spr("smile3") };
+
     protected static float Alpha(GameObject go) => go.GetComponent<SpriteRenderer>().color.a;
 
     protected static bool Greyed(GameObject go) => Alpha(go) == 0.5f;

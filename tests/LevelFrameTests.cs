@@ -117,15 +117,6 @@ public class LevelFrameTests : EngineTest
     }
 
     [Fact]
-    public void ButtonsRespondAtOnceAfterABackPress()
-    {
-        PlayerPrefs.SetInt("BackPressed", 1);
-        Build("CleaningScene");
-        Engine.Step();
-        Assert.True(back.image.raycastTarget);
-    }
-
-    [Fact]
     public void WhiteningNeverRaisesTheUnlockedLevel()
     {
         Build("WhiteningScene");

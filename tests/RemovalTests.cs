@@ -95,12 +95,11 @@ public class RemovalTests : EngineTest
         GameObject scene = Level("RemovalScene");
         GameObject tools = Obj("Tools", scene);
         FakeToothScript script = FakeTooth(scene, tools, 1);
-        Button next = Btn("Next", () => { }, scene);
-        next.interactable = false;
+        Button next = NextButton(scene);
         script.toActivate = new[] { next.gameObject };
         script.sucker = Obj("Sucker", scene);
         script.patients = Patients(scene);
-        script.smilingSpr = new[] { Spr("smile1"), Spr("smile2"), Spr("smile3") };
+        script.smilingSpr = Smiles();
         GameObject gap = Obj("Gap", scene);
         FakeToothRemoval removal = Target<BoxCollider2D>("Gum", scene, new Vector3(1.5f, 0)).AddComponent<FakeToothRemoval>();
         removal.deactivateMe = gap;
@@ -134,10 +133,9 @@ public class RemovalTests : EngineTest
         spray.sprayEffectPref.AddComponent<Probe>();
         spray.SuckerObj = Obj("SuckerObj", scene);
         spray.patients = Patients(scene);
-        spray.smilingSpr = new[] { Spr("smile1"), Spr("smile2"), Spr("smile3") };
+        spray.smilingSpr = Smiles();
         spray.bracersObj = new[] { Obj("Bracers", scene) };
-        Button next = Btn("Next", () => { }, scene);
-        next.interactable = false;
+        Button next = NextButton(scene);
         spray.toActivate = next.gameObject;
         GameObject[] sprays = { Tool("Spray1", scene, new Vector3(0, -3)), Tool("Spray2", scene, new Vector3(0, -6)) };
         Begin(scene);

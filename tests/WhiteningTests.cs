@@ -41,8 +41,7 @@ public class WhiteningTests : EngineTest
         ui.toolsDuringLaser = tip.toolsDuringLaser = new[] { Obj("Brush", scene) };
         ui.toolsDuringLaser[0].AddComponent<BlinkAnimation>();
         tip.sucker = Obj("Sucker", scene);
-        Button next = Btn("Next", () => { }, scene);
-        next.interactable = false;
+        Button next = NextButton(scene);
         tip.nextBtn = next.gameObject;
         tip.patients = Patients(scene);
         tip.patientSpr = new[] { Spr("white1"), Spr("white2"), Spr("white3") };
