@@ -218,8 +218,7 @@ public class CleaningToolTests : EngineTest
     {
         scene = Level("CleaningScene");
         GameObject cutter = Tool("Cutter", scene, Start);
-        GameObject head = Obj("CutterCol", cutter);
-        head.AddComponent<CircleCollider2D>().isTrigger = true;
+        GameObject head = Head("CutterCol", cutter);
         CutterScript script = head.AddComponent<CutterScript>();
         script.cleaningSpeed = 0.5f;
         script.activateMe = NextTool(scene);

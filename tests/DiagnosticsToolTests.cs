@@ -125,8 +125,7 @@ public class DiagnosticsToolTests : EngineTest
     {
         GameObject scene = Level("DiagnosticsScene");
         GameObject mirror = Tool("Mirror", scene, Start);
-        GameObject head = Obj("MirrorCol", mirror);
-        head.AddComponent<CircleCollider2D>().isTrigger = true;
+        GameObject head = Head("MirrorCol", mirror);
         MirrorScript script = head.AddComponent<MirrorScript>();
         script.activateMe = NextTool(scene);
         GameObject cracks = Obj("Cracks", scene);
@@ -155,8 +154,7 @@ public class DiagnosticsToolTests : EngineTest
         PlayerPrefs.SetInt("Sound", 1);
         GameObject scene = Level("DiagnosticsScene");
         GameObject picker = Tool("Picker", scene, Start);
-        GameObject head = Obj("PickerCol", picker);
-        head.AddComponent<CircleCollider2D>().isTrigger = true;
+        GameObject head = Head("PickerCol", picker);
         PickerScript script = head.AddComponent<PickerScript>();
         script.activateMe = NextTool(scene);
         script.patients = Patients(scene);

@@ -161,6 +161,14 @@ public abstract class EngineTest : IDisposable
         return tool;
     }
 
+    /// <summary>A tool's working end: a trigger circle on a child.</summary>
+    protected static GameObject Head(string name, GameObject tool)
+    {
+        GameObject head = Obj(name, tool);
+        head.AddComponent<CircleCollider2D>().isTrigger = true;
+        return head;
+    }
+
     /// <summary>The next tool, waiting with its collider and blink off.</summary>
     protected static GameObject NextTool(GameObject parent)
     {

@@ -5,13 +5,6 @@ public class TreatmentToolTests : EngineTest
 {
     static readonly Vector3 Start = Vector3.zero;
 
-    static GameObject Head(string name, GameObject tool)
-    {
-        GameObject head = Obj(name, tool);
-        head.AddComponent<CircleCollider2D>().isTrigger = true;
-        return head;
-    }
-
     static string Sprite(GameObject go) => go.GetComponent<SpriteRenderer>().sprite.name;
 
     [Fact]

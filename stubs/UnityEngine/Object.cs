@@ -31,8 +31,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) => World.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object target) => World.DontDestroyOnLoad(target);
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false, default, default);
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             Instantiate(original, parent, false, default, default);
 
@@ -57,8 +55,6 @@ namespace UnityEngine
         [NonSerialized] internal bool activeCached;
         [NonSerialized] internal bool isPrefab;
         [NonSerialized] internal bool dontDestroy;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
         public static float time => (float)World.time;
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
