@@ -69,7 +69,7 @@ public static class Scenes
         sound.AddComponent<AudioSource>();
         sound.AddComponent<SoundManager>().Clips = Clips("sound", 21);
         GameObject music = Obj("MusicManager");
-        music.AddComponent<AudioSource>();
+        music.AddComponent<AudioSource>().loop = true;
         music.AddComponent<MusicManager>().Clips = Clips("theme", 1);
 
         var notification = Obj("LocalNotification").AddComponent<LocalNotification>();

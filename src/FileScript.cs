@@ -33,9 +33,9 @@ public class FileScript : MonoBehaviour {
     private void OnTriggerStay2D (Collider2D col) {
         if (col.tag.Equals (Const.TOOTH_WITH_TILE)) {
             SetPatientCry ();
-            // canPlaySound keeps the loop from restarting every physics frame while contact lasts.
+            // canPlaySound keeps the loop from restarting every physics frame while contact lasts;
+            // PlayLoopingSound closes it once the loop starts.
             if (SoundManager.instance.canPlaySound) {
-                SoundManager.instance.canPlaySound = false;
                 SoundManager.instance.PlayLoopingSound (8);
             }
             // Alpha drops 0.35 per second, so a fully opaque tooth reaches the 0.15 threshold

@@ -30,6 +30,7 @@ public class CleaningToolTests : EngineTest
         water.AddComponent<Animator>();
         GameObject suckerObj = Obj("SuckerObj", scene, false);
         suckerObj.AddComponent<AudioSource>().enabled = false;
+        suckerObj.GetComponent<AudioSource>().playOnAwake = true;
         regions = new TeethTrigger[names.Length];
         for (int i = 0; i < names.Length; i++)
         {

@@ -100,6 +100,7 @@ public class DiagnosticsToolTests : EngineTest
         Assert.False(images[0].transform.GetChild(0).gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("XRay"));
         Assert.Equal(1, tools.transform.childCount);
+        Assert.Equal(Start, tools.transform.GetChild(0).GetComponent<MoveTool>().objPos);
         Drag(Start, new Vector3(6, -0.5f), 0.3f);
         Release();
         GameObject left = tools.transform.GetChild(0).gameObject;
@@ -200,18 +201,22 @@ public class DiagnosticsToolTests : EngineTest
         script.suckerObj = Obj("SuckerObj", scene, false);
         AudioSource audio = script.suckerObj.AddComponent<AudioSource>();
         audio.enabled = false;
-        audio.loop = true;
+        audio.loop = audio.playOnAwake = true;
         script.suckerObj.AddComponent<SuctionToolAudio>();
         script.waterInMouth = Obj("Water", scene);
         script.waterInMouth.AddComponent<Animator>();
         script.toActivate = NextTool(scene);
         Begin(scene);
+        UiStuff.instance.suckerObjAS = audio;
 
         Drag(Start, new Vector3(3, -0.5f), 0.3f);
         Assert.True(Greyed(sucker));
         Assert.False(Enabled<BoxCollider2D>(sucker));
         Assert.True(script.suckerObj.activeSelf);
         Assert.Equal(sound == 1, audio.enabled);
+        Assert.Equal(sound == 1, audio.isPlaying);
+        UiStuff.instance.OnQuitBtnPress();
+        UiStuff.instance.OnNoBtnPress();
         Assert.Equal(sound == 1, audio.isPlaying);
         Assert.True(script.waterInMouth.GetComponent<Animator>().GetBool("Water"));
         Assert.True(target == null);

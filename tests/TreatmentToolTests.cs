@@ -182,6 +182,7 @@ public class TreatmentToolTests : EngineTest
     public void FileWearsDownEachTiledTooth()
     {
         PlayerPrefs.SetInt("Chosen_Patient", 3);
+        PlayerPrefs.SetInt("Sound", 1);
         GameObject scene = Level("TreatmentScene");
         GameObject file = Tool("File", scene, Start);
         FileScript script = file.AddComponent<FileScript>();
@@ -203,6 +204,8 @@ public class TreatmentToolTests : EngineTest
 
         Drag(Start, new Vector3(3, -0.5f), 1f);
         Assert.InRange(Alpha(tiles[0]), 0.65f, 0.72f);
+        Assert.True(SoundSource.isPlaying && SoundSource.loop);
+        Assert.Same(SoundManager.instance.Clips[8], SoundSource.clip);
         Assert.Equal("upset3", Sprite(patient));
         Assert.True(patient.transform.GetChild(2).gameObject.activeSelf);
         Assert.InRange(UiStuff.instance.fillBarFull.fillAmount, 0.54f, 0.56f);

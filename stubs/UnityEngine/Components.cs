@@ -187,17 +187,25 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
+        public bool playOnAwake { get; set; }
 
         public bool isPlaying => !paused && playing && (loop || World.time < playEnd) || World.time < oneShotEnd;
 
+        // A disabled source, or one on an inactive object, does not play.
         public void Play()
         {
+            if (!enabled || !gameObject.activeInHierarchy) return;
             playing = true;
             paused = false;
             playEnd = World.time + (clip?.length ?? 0);
         }
 
         public void Stop() => playing = paused = false;
+
+        void OnEnable()
+        {
+            if (playOnAwake) Play();
+        }
 
         public void Pause()
         {
