@@ -85,4 +85,32 @@ public class AdsTests : EngineTest
         Engine.Step();
         Assert.Equal(0f, Overlay);
     }
+
+    [Fact]
+    public void CrossPromotionRotatesTheButtonAndIsTheLastFallback()
+    {
+        AndroidJavaObject.CrossPromotionAds = 2;
+        Managers();
+        Enter("StartScene");
+        UnityEngine.UI.Button cross = Scenes.Start().CrossBtn;
+        Engine.Step();
+        Engine.Run(4.9f);
+        Assert.False(cross.gameObject.activeSelf);
+        Engine.Run(0.2f);
+        Assert.True(cross.gameObject.activeSelf);
+        Sprite first = cross.image.sprite;
+        Assert.NotNull(first);
+        Engine.Run(3f);
+        Assert.NotSame(first, cross.image.sprite);
+        Assert.True(Engine.Click(cross));
+        Assert.EndsWith("CrossInterstitialAd.showCrossAd(currentActivity, 2)", Last("java:"));
+        Engine.Run(3f);
+        Assert.Same(first, cross.image.sprite);
+        Assert.True(Engine.Click(cross));
+        Assert.EndsWith("showCrossAd(currentActivity, 1)", Last("java:"));
+
+        AdvertisementManager.instance.ShowEntranceInterstitial();
+        Assert.EndsWith("showCrossAd(currentActivity, -1)", Last("java:"));
+        Assert.Equal(0.9f, Overlay);
+    }
 }

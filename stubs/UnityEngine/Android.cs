@@ -1,6 +1,8 @@
 // Stand-in for the Android device (not Unity's code): each Java call prints one line,
 // "java: <class>.<member>(<args>)". An object result is a new AndroidJavaObject, a string result
 // is the member's own name, a number is 0; java.io.File's exists answers from the file system.
+// The cross-promotion ad dictionary holds CrossPromotionAds ads, none unless a test's own call sets
+// it: each a blank PNG from the engine stand-in's encoder and the id index + 1.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,6 +11,11 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        const string CrossPromotionDictionary = "com.CrossPromotionUnity.ads.button_dictionary.ButtonImageDictionary";
+
+        /// <summary>How many ads the cross-promotion dictionary holds; Engine.Reset empties it.</summary>
+        public static int CrossPromotionAds;
+
         readonly string className;
         readonly object[] args;
 
@@ -34,6 +41,12 @@ namespace UnityEngine
             Print(member, values);
             if (typeof(T) == typeof(bool) && className == "java.io.File" && member == "exists")
                 return (T)(object)File.Exists(args[0] as string ?? "");
+            if (className == CrossPromotionDictionary)
+            {
+                if (member == "getSize") return (T)(object)CrossPromotionAds;
+                if (member == "getAdsButtonImage") return (T)(object)new Texture2D(128, 128, TextureFormat.BGRA32, false).EncodeToPNG();
+                if (member == "getAdsID") return (T)(object)((int)values[0] + 1L);
+            }
             return Make<T>(member);
         }
 

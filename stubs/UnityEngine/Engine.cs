@@ -37,12 +37,13 @@ namespace UnityEngine
         /// <summary>A GameObject in no scene: its scripts never run, Instantiate puts copies in the scene.</summary>
         public static GameObject Prefab(string name) => new GameObject(name, true);
 
-        /// <summary>Empty world, prefs cleared, time 0, scene 0, sceneLoaded cleared.</summary>
+        /// <summary>Empty world, prefs cleared, time 0, scene 0, sceneLoaded cleared, no cross-promotion ads.</summary>
         public static void Reset()
         {
             World.Reset();
             PlayerPrefs.DeleteAll();
             SceneManager.Reset();
+            AndroidJavaObject.CrossPromotionAds = 0;
         }
     }
 }
