@@ -106,7 +106,6 @@ public class UiStuff : MonoBehaviour
     private void Start()
     {
         instance = this;
-        StartCoroutine(LoadNextScene());
         StartCoroutine(Clicable());
     }
 
@@ -230,8 +229,9 @@ public class UiStuff : MonoBehaviour
         if (popUpAnim != null)
         {
             popUpAnim.SetActive(true);
-            // After 5 s EnableNextLevel activates the preloaded scene; without popUpAnim the scene
-            // never activates from this button.
+            // The next scene preloads only now: a held preload would block the back and quit
+            // loads. After 5 s EnableNextLevel activates it; without popUpAnim nothing preloads.
+            StartCoroutine(LoadNextScene());
             StartCoroutine(EnableNextLevel(5f));
         }
 

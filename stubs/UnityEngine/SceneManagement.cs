@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): scenes from the build settings, loaded at the
-// start of the next frame; sceneLoaded is where a host builds the new scene's objects.
+// start of the next frame, and held back behind an async load that may not activate yet, as in
+// Unity; sceneLoaded is where a host builds the new scene's objects.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -63,6 +64,7 @@ namespace UnityEngine.SceneManagement
                 ready.isDone = true;
                 pending = ready.sceneIndex;
             }
+            else if (loading.Count > 0) return;
             if (pending < 0) return;
             int index = pending;
             pending = -1;
