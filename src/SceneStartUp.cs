@@ -18,9 +18,10 @@ public class SceneStartUp : MonoBehaviour
 
     private void Awake()
     {
-        // Tooth progress is reset each time a scene loads, so it never carries over between
-        // scenes.
+        // Tooth and x-ray progress is reset each time a scene loads, so it never carries over
+        // between scenes.
         PlayerPrefs.DeleteKey(Const.TOOTH_IN_POSITION);
+        PlayerPrefs.DeleteKey(Const.XRAY);
         // The intro delay is skipped on the diagnostics scene and when arriving via the back
         // button, so the buttons respond at once.
         if (SceneManager.GetActiveScene().name.Equals(Const.DIAGNOSTICS) ||

@@ -92,6 +92,8 @@ public class DiagnosticsToolTests : EngineTest
             images[i].AddComponent<XRayTouch>().toActivate = next;
         }
         xray.XRay = images;
+        Add<SceneStartUp>("StartUp", scene);
+        PlayerPrefs.SetInt("XRay", 1);
         Begin(scene);
 
         Drag(Start, new Vector3(3, -0.5f), 0.3f);
