@@ -55,7 +55,10 @@ public class Save : MonoBehaviour
     {
         foreach (GameObject myGameObject in ObjectsToDisable)
         {
-            CrossBtn.gameObject.SetActive(false);
+            if (CrossBtn != null)
+            {
+                CrossBtn.gameObject.SetActive(false);
+            }
             myGameObject.SetActive(false);
         }
 
@@ -123,6 +126,7 @@ public class Save : MonoBehaviour
         // Clearing targetTexture returns the camera to drawing to the screen; otherwise the game
         // view would keep rendering offscreen.
         mainCamera.targetTexture = null;
+        Destroy(renderTex);
         if (!Directory.Exists(myFolderLocation))
         {
             Directory.CreateDirectory(myFolderLocation);
@@ -134,6 +138,7 @@ public class Save : MonoBehaviour
         myScreenshotLocation = myFolderLocation + screenShotName;
 
         System.IO.File.WriteAllBytes(myScreenshotLocation, screenshot.EncodeToPNG());
+        Destroy(screenshot);
 
         if (ApiLvl() >= 19)
         {

@@ -155,6 +155,7 @@ public class WhiteningTests : EngineTest
     public void SharedPhotoGoesToAChooser()
     {
         Save save = Photo();
+        save.CrossBtn = null;
         save.ShareImage();
         Engine.Run(0.65f);
         string path = NewPhoto();
