@@ -27,7 +27,7 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, Android = 11 }
+    public enum RuntimePlatform { Android = 11 }
 
     public static class Application
     {

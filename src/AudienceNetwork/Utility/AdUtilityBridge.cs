@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace AudienceNetwork.Utility {
     /// <summary>
-    /// Any platform other than the macOS editor gets the Android bridge.
+    /// Android gets the Android bridge; any other platform gets this one.
     /// </summary>
     class AdUtilityBridge : IAdUtilityBridge {
         public static readonly IAdUtilityBridge Instance = createInstance();
@@ -10,7 +10,7 @@ namespace AudienceNetwork.Utility {
         internal AdUtilityBridge() { }
 
         private static IAdUtilityBridge createInstance() {
-            if (Application.platform != RuntimePlatform.OSXEditor) {
+            if (Application.platform == RuntimePlatform.Android) {
                 return new AdUtilityBridgeAndroid();
             } else {
                 return new AdUtilityBridge();
