@@ -10,6 +10,8 @@ public class ActivateSprite : MonoBehaviour {
     public GameObject toActivate;
 
     private void OnDisable () {
-        toActivate.GetComponent<SpriteRenderer> ().enabled = true;
+        if (toActivate != null) {
+            toActivate.GetComponent<SpriteRenderer> ().enabled = true;
+        }
     }
 }

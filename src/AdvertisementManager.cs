@@ -635,7 +635,11 @@ public class AdvertisementManager : MonoBehaviour
         for (; ; )
         {
             // Re-created and re-initialised on every pass so a dictionary filled since the last
-            // try is picked up.
+            // try is picked up; the last pass's handle is released first.
+            if (buttonImageDictionaryClass != null)
+            {
+                buttonImageDictionaryClass.Dispose();
+            }
             buttonImageDictionaryClass = new AndroidJavaClass("com.CrossPromotionUnity.ads.button_dictionary.ButtonImageDictionary");
             buttonImageDictionaryClass.CallStatic("init");
             numberOfAds = buttonImageDictionaryClass.CallStatic<int>("getSize");

@@ -88,7 +88,7 @@ public class ButtonsUI : MonoBehaviour
                     break;
                 case 3:
                     redStainPopUp.SetActive(true);
-                    ps.startColor = Color.yellow;
+                    ps.startColor = Color.red;
                     laser.GetComponent<SpriteRenderer>().sprite = redLaser;
                     iTween.ScaleTo(redStainPopUp, popUpScale, 2f);
                     break;

@@ -48,6 +48,8 @@ public class GalleryManager : MonoBehaviour
 
     public void LoadImagesToGallery()
     {
+        // Made here when no photo was saved yet, so the gallery opens empty.
+        Directory.CreateDirectory(myFolderLocation);
         DirectoryInfo dir = new DirectoryInfo(myFolderLocation);
         // Newest file first, so index 0 in sortedFiles, instancesList and the load coroutines is
         // always the most recent screenshot.

@@ -78,5 +78,9 @@ public class RateMe : MonoBehaviour
         AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("startActivity", intentObject);
+        currentActivity.Dispose();
+        UnityPlayer.Dispose();
+        intentObject.Dispose();
+        intentClass.Dispose();
     }
 }

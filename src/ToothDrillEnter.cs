@@ -34,6 +34,8 @@ public class ToothDrillEnter : MonoBehaviour {
             // Reads the shared tally that the other tooth instances have already raised.
             count = PlayerPrefs.GetInt (Const.TEETH_COUNT, 0);
             transform.GetChild (0).gameObject.SetActive (false);
+            // The tooth stops taking hits at once, so each tooth counts only once.
+            GetComponent<Collider2D> ().enabled = false;
             count++;
             PlayerPrefs.SetInt (Const.TEETH_COUNT, count);
             // The last tooth disables the drill and unlocks the next tool; the tally is cleared
@@ -85,7 +87,7 @@ public class ToothDrillEnter : MonoBehaviour {
         }
 
         // Runs 0.1 seconds after the hit: it reveals the drilled hole through the mask and
-        // destroys this tooth, so each tooth counts only once.
+        // destroys this tooth.
         activateMask.GetComponent<SpriteMask> ().enabled = true;
         Destroy(gameObject);
     }
