@@ -559,7 +559,7 @@ public class AdvertisementManager : MonoBehaviour
             if (adState.Equals("hide"))
             {
                 FadeOut(true);
-            };
+            }
         };
 
         Heyzap.HZInterstitialAd.SetDisplayListener(listener);

@@ -77,7 +77,7 @@ public class ButtonsUI : MonoBehaviour
                     greenStainPopUp.SetActive(true);
                     // Only changes the colour of particles emitted from now on.
                     ps.startColor = Color.green;
-                    laser.GetComponent<SpriteRenderer>().sprite = greenLaser; ;
+                    laser.GetComponent<SpriteRenderer>().sprite = greenLaser;
                     iTween.ScaleTo(greenStainPopUp, popUpScale, 2f);
                     break;
                 case 2:
