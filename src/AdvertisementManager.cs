@@ -166,7 +166,7 @@ public class AdvertisementManager : MonoBehaviour
         adMob_Interstitial_1.LoadAd(request);
 
         // Handler is attached to the new object each time, so a closed ad never fires twice.
-        adMob_Interstitial_1.OnAdClosed += AdMob_Insterstitial_1_OnAdClosed;
+        adMob_Interstitial_1.OnAdClosed += AdMob_Interstitial_1_OnAdClosed;
     }
 
     private bool ShowAdmobInterstitial_1()
@@ -192,7 +192,7 @@ public class AdvertisementManager : MonoBehaviour
         }
     }
 
-    private void AdMob_Insterstitial_1_OnAdClosed(object sender, EventArgs e)
+    private void AdMob_Interstitial_1_OnAdClosed(object sender, EventArgs e)
     {
         // Each closed interstitial is dropped and a fresh one is requested, keeping one ready for
         // the next show.
@@ -212,7 +212,7 @@ public class AdvertisementManager : MonoBehaviour
         AdRequest request = new AdRequest.Builder().Build();
         adMob_Interstitial_2.LoadAd(request);
 
-        adMob_Interstitial_2.OnAdClosed += AdMob_Insterstitial_2_OnAdClosed;
+        adMob_Interstitial_2.OnAdClosed += AdMob_Interstitial_2_OnAdClosed;
     }
 
     private bool ShowAdmobInterstitial_2()
@@ -237,7 +237,7 @@ public class AdvertisementManager : MonoBehaviour
         }
     }
 
-    private void AdMob_Insterstitial_2_OnAdClosed(object sender, EventArgs e)
+    private void AdMob_Interstitial_2_OnAdClosed(object sender, EventArgs e)
     {
         FadeOut(true);
         DestroyAdmobInterstitial_2();
@@ -255,7 +255,7 @@ public class AdvertisementManager : MonoBehaviour
         AdRequest request = new AdRequest.Builder().Build();
         adMob_Interstitial_3.LoadAd(request);
 
-        adMob_Interstitial_3.OnAdClosed += AdMob_Insterstitial_3_OnAdClosed;
+        adMob_Interstitial_3.OnAdClosed += AdMob_Interstitial_3_OnAdClosed;
     }
 
     private bool ShowAdmobInterstitial_3()
@@ -280,7 +280,7 @@ public class AdvertisementManager : MonoBehaviour
         }
     }
 
-    private void AdMob_Insterstitial_3_OnAdClosed(object sender, EventArgs e)
+    private void AdMob_Interstitial_3_OnAdClosed(object sender, EventArgs e)
     {
         FadeOut(true);
         DestroyAdmobInterstitial_3();

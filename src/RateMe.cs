@@ -56,7 +56,7 @@ public class RateMe : MonoBehaviour
     public void OnButton_Share()
     {
         // The product name is used as the share subject.
-        string email = Application.productName;
+        string subject = Application.productName;
         string body = string.Empty;
 
         if (Store == SelectStore.Google_Play)
@@ -72,7 +72,7 @@ public class RateMe : MonoBehaviour
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
         intentObject.Call<AndroidJavaObject>("setType", "text/plain");
-        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), email);
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject);
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), body);
 
         AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

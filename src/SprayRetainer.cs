@@ -22,12 +22,12 @@ public class SprayRetainer : MonoBehaviour {
     public GameObject[] bracersObj;
 
     ParticleSystem.MainModule ps;
-    int count, patinetIndex;
+    int count, patientIndex;
 
     void Start() {
         // Saved patient number is 1-based, defaulting to 1; minus one gives the array index, so
         // patients and smilingSpr must share order.
-        patinetIndex = PlayerPrefs.GetInt(Const.CHOSEN_PATIENT, 1)-1;
+        patientIndex = PlayerPrefs.GetInt(Const.CHOSEN_PATIENT, 1)-1;
     }
 
     void OnTriggerEnter2D(Collider2D col) {
@@ -54,8 +54,8 @@ public class SprayRetainer : MonoBehaviour {
 
     void SprayIt() {
         SoundManager.instance.PlayOneShoot(7);
-        GameObject sppr = Instantiate(sprayEffectPref, new Vector3(transform.position.x + 0.5f, transform.position.y + 0.5f, transform.position.z), sprayEffectPref.transform.rotation);
-        ps = sppr.GetComponent<ParticleSystem>().main;
+        GameObject sprayEffect = Instantiate(sprayEffectPref, new Vector3(transform.position.x + 0.5f, transform.position.y + 0.5f, transform.position.z), sprayEffectPref.transform.rotation);
+        ps = sprayEffect.GetComponent<ParticleSystem>().main;
         ps.startColor = Color.cyan;
     }
 
@@ -65,7 +65,7 @@ public class SprayRetainer : MonoBehaviour {
         for (int i = 0; i < bracersObj.Length; i++) {
             bracersObj[i].SetActive(false);
         }
-        patients[patinetIndex].GetComponent<SpriteRenderer>().sprite = smilingSpr[patinetIndex];
+        patients[patientIndex].GetComponent<SpriteRenderer>().sprite = smilingSpr[patientIndex];
         toActivate.GetComponent<Button>().interactable = true;
     }
 }

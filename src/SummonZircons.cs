@@ -18,7 +18,7 @@ public class SummonZircons : MonoBehaviour {
     /// Clears this patient's saved sticker choices before any sticker is placed.
     /// </summary>
     void Awake() {
-        DeletePrefabs();
+        DeleteStickerPrefs();
     }
 
     /// <summary>
@@ -26,9 +26,9 @@ public class SummonZircons : MonoBehaviour {
     /// </summary>
     public void Summon() {
         SoundManager.instance.PlayButtonSound();
-        foreach (GameObject SliderHide in SliderHide) {
+        foreach (GameObject Zir in SliderHide) {
             // Pushes slider items behind everything while the roll animation starts.
-            SliderHide.GetComponent<SpriteRenderer>().sortingOrder = -100; 
+            Zir.GetComponent<SpriteRenderer>().sortingOrder = -100; 
         }
         toActivate.GetComponent<Button>().interactable = true;
         StickersSlider.GetComponent<Animator>().SetTrigger("RollIt");
@@ -47,7 +47,7 @@ public class SummonZircons : MonoBehaviour {
         Destroy(gameObject);
     }
 
-    void DeletePrefabs() {
+    void DeleteStickerPrefs() {
         for (int i = 0; i < Stickers.transform.childCount; i++) {
             // Key is the selected-sticker prefix plus tooth name plus patient number, matching
             // what TouchScaleDestroy writes.

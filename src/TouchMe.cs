@@ -33,14 +33,14 @@ public class TouchMe : MonoBehaviour
     void Disable()
     {
         gameObject.SetActive(false);
-        // k counts inactive siblings, this object included because it was just deactivated.
-        int k = 0;
+        // Counts inactive siblings, this object included because it was just deactivated.
+        int inactiveCount = 0;
         for (int i = 0; i < gameObject.transform.parent.childCount; i++)
         {
             if (!transform.parent.GetChild(i).gameObject.activeInHierarchy)
             {
-                k++;
-                if (k >= transform.parent.childCount)
+                inactiveCount++;
+                if (inactiveCount >= transform.parent.childCount)
                 {
                     toActivate.GetComponent<BoxCollider2D>().enabled = true;
                     BlinkAnimation.instance.ActivateNextBlinkAnim(toActivate);

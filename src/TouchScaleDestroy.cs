@@ -17,10 +17,10 @@ public class TouchScaleDestroy : MonoBehaviour {
     /// </summary>
     void OnMouseDown() {
 
-        GameObject s = Instantiate(gameObject, transform.position, transform.rotation, transform.parent);
-        s.GetComponent<SpriteRenderer>().sprite = null;
-        s.tag = Const.UNTAGGED;
-        s.name = name;
+        GameObject clearedTooth = Instantiate(gameObject, transform.position, transform.rotation, transform.parent);
+        clearedTooth.GetComponent<SpriteRenderer>().sprite = null;
+        clearedTooth.tag = Const.UNTAGGED;
+        clearedTooth.name = name;
         
         PlayerPrefs.DeleteKey(Const.STICKER_SELECTED + gameObject.name + PlayerPrefs.GetInt(Const.CHOSEN_PATIENT));
             Destroy(gameObject);
@@ -39,8 +39,8 @@ public class TouchScaleDestroy : MonoBehaviour {
             tag = Const.STAIN;
 
             // Copy of the sticker returns to its MoveTool start point so it can be used again.
-            GameObject z = Instantiate(col.gameObject, col.transform.GetComponent<MoveTool>().objPos, col.transform.rotation, col.transform.parent);
-            z.name = col.name;
+            GameObject stickerCopy = Instantiate(col.gameObject, col.transform.GetComponent<MoveTool>().objPos, col.transform.rotation, col.transform.parent);
+            stickerCopy.name = col.name;
             Destroy(col.gameObject);
 
         }

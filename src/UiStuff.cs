@@ -219,9 +219,9 @@ public class UiStuff : MonoBehaviour
         PlayerPrefs.SetInt(Const.BACK_PRESSED, 0);
         SoundManager.instance.StopSound();
         clicable = false;
-        foreach (GameObject toActivate in deactivate)
+        foreach (GameObject item in deactivate)
         {
-            toActivate.GetComponent<Image>().raycastTarget = false;
+            item.GetComponent<Image>().raycastTarget = false;
         }
 
         PlayBtnSound();

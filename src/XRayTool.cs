@@ -32,17 +32,17 @@ public class XRayTool : MonoBehaviour {
 
             // Copy of this tool placed back at the start point; Start runs again on the copy and
             // records that point.
-            GameObject toActivatePref = Instantiate(gameObject, originXRayPoint, Quaternion.identity, transform.parent);
-            toActivatePref.GetComponent<BlinkAnimation>().StopBlinkAnim();
+            GameObject toolCopy = Instantiate(gameObject, originXRayPoint, Quaternion.identity, transform.parent);
+            toolCopy.GetComponent<BlinkAnimation>().StopBlinkAnim();
             // Done once hits reach the number of teeth under the same parent, e.g. 4 teeth and
             // count 4; the key is deleted so a later scan starts from zero.
             if (col.transform.parent.childCount <= count) {
                 PlayerPrefs.DeleteKey(Const.XRAY);
-                toActivatePref.gameObject.GetComponent<BoxCollider2D>().enabled = false;
-                toActivatePref.gameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
-                foreach (GameObject XRay in XRay) {
-                    XRay.AddComponent<BoxCollider2D>();
-                    BlinkAnimation.instance.ActivateNextBlinkAnim(XRay);
+                toolCopy.gameObject.GetComponent<BoxCollider2D>().enabled = false;
+                toolCopy.gameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
+                foreach (GameObject xRayImage in XRay) {
+                    xRayImage.AddComponent<BoxCollider2D>();
+                    BlinkAnimation.instance.ActivateNextBlinkAnim(xRayImage);
                 }
                 for(int i = 0; i < blinkAnim.Length; i++) {
                     blinkAnim[i].SetActive(true);
