@@ -126,7 +126,7 @@ public class BacteriaTrigger : MonoBehaviour
             if (col.GetComponent<SpriteRenderer>().color.a <= 0.1f)
             {
                 col.GetComponent<CircleCollider2D>().enabled = false;
-                col.gameObject.SetActive(false);
+                col.SetActive(false);
                 laserEffect.Stop();
                 SoundManager.instance.StopSound();
                 laserEffect.gameObject.SetActive(false);

@@ -42,7 +42,7 @@ public class DentalPickScript : MonoBehaviour
             fixedTeeth.AddComponent<BoxCollider2D>().isTrigger = true;
             // Upper and lower jaw need opposite nudges so the tile sits on the tooth; 1.5 is the
             // height of the parent's local position separating them.
-            if(this.transform.parent.transform.localPosition.y > 1.5f)
+            if(this.transform.parent.localPosition.y > 1.5f)
             {
                 fixedTeeth.transform.position -= new Vector3(0, 0.05f, 0);
             }

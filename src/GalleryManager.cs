@@ -85,7 +85,7 @@ public class GalleryManager : MonoBehaviour
     void PreviewImage(int i)
     {
         selectedImg = i;
-        selectedImage.GetComponent<Image>().sprite = instancesList[i].gameObject.GetComponent<Image>().sprite;
+        selectedImage.GetComponent<Image>().sprite = instancesList[i].GetComponent<Image>().sprite;
         previewPanel.SetActive(true);
 
         imageToSharePath = sortedFiles[i].FullName;
@@ -170,8 +170,6 @@ public class GalleryManager : MonoBehaviour
 
     public static string MakePath(string filePath)
     {
-        string finalPath = "file://" + filePath;
-
-        return finalPath;
+        return "file://" + filePath;
     }
 }

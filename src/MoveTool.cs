@@ -81,10 +81,9 @@ public class MoveTool : MonoBehaviour
     void OnMouseDrag()
     {
         Vector3 position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        float z = 0f;
         // Lerp by 0.8 each frame closes 80% of the gap, so the tool trails the finger a little; z
         // is kept at 0.
-        transform.position = new Vector3(Mathf.Lerp(transform.position.x, position.x, 0.8f), Mathf.Lerp(transform.position.y, position.y + touchYOffset, 0.8f), z);
+        transform.position = new Vector3(Mathf.Lerp(transform.position.x, position.x, 0.8f), Mathf.Lerp(transform.position.y, position.y + touchYOffset, 0.8f), 0f);
     }
 
     private void OnMouseDown()
@@ -141,10 +140,9 @@ public class MoveTool : MonoBehaviour
     {
         if (this.name.Equals("ToothBrush"))
         {
-            Quaternion originalRotation = this.transform.localRotation;
             // A Slerp with t = 1 gives the target rotation directly, so the brush snaps straight
             // back.
-            this.transform.localRotation = Quaternion.Slerp(originalRotation, Quaternion.identity, 1f);
+            this.transform.localRotation = Quaternion.Slerp(this.transform.localRotation, Quaternion.identity, 1f);
 
         }
         // Each frame moves 5*deltaTime of the remaining distance; it snaps home within 0.005 and

@@ -47,8 +47,7 @@ public class MoveTool1 : MonoBehaviour
     void OnMouseDrag()
     {
         Vector3 position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        float z = 0f;
-        transform.position = new Vector3(Mathf.Lerp(transform.position.x, position.x, 0.8f), Mathf.Lerp(transform.position.y, position.y, 0.8f), z);
+        transform.position = new Vector3(Mathf.Lerp(transform.position.x, position.x, 0.8f), Mathf.Lerp(transform.position.y, position.y, 0.8f), 0f);
         // The snapshot taken once a second matches the position only if the tool has not moved
         // since.
         CheckPos(FirstPos, transform.position);

@@ -39,7 +39,7 @@ public class PliersTool : MonoBehaviour {
             // The piece becomes the pliers' child and moves with them; child 0 below is that
             // piece.
             col.transform.SetParent (transform);
-            transform.GetChild (0).transform.localPosition = new Vector3 (-0.265f, 0.374f, 0);
+            transform.GetChild (0).localPosition = new Vector3 (-0.265f, 0.374f, 0);
             col.transform.GetChild (0).gameObject.SetActive (false);
         }
     }

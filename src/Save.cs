@@ -101,8 +101,7 @@ public class Save : MonoBehaviour
     {
         IntPtr versionClass = AndroidJNI.FindClass("android/os/Build$VERSION");
         IntPtr sdkField = AndroidJNI.GetStaticFieldID(versionClass, "SDK_INT", "I");
-        int apiLevel = AndroidJNI.GetStaticIntField(versionClass, sdkField);
-        return apiLevel;
+        return AndroidJNI.GetStaticIntField(versionClass, sdkField);
     }
 
     private IEnumerator TakePhoto()
@@ -111,7 +110,7 @@ public class Save : MonoBehaviour
         // rendered image before it is read back.
         yield return new WaitForEndOfFrame();
 
-        mainCamera = Camera.main.GetComponent<Camera>();
+        mainCamera = Camera.main;
         renderTex = new RenderTexture(width, height, 24);
         mainCamera.targetTexture = renderTex;
         // ReadPixels reads from the active render texture, so it must be set before the read and

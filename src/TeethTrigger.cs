@@ -140,7 +140,7 @@ public class TeethTrigger : MonoBehaviour
                 stink.SetActive(false);
                 // Stink is destroyed here, so StinkAlpha must not run again after completion; the
                 // spray collider is disabled just below for that reason.
-                Destroy(stink.gameObject);
+                Destroy(stink);
                 UiStuff.instance.fillBarFull.gameObject.SetActive(false);
                 break;
             }
@@ -152,7 +152,7 @@ public class TeethTrigger : MonoBehaviour
         healingPaste.transform.GetChild(0).GetComponent<BoxCollider2D>().enabled = true;
         for (int i = 0; i < cutBlinkObj.Length; i++)
         {
-            cutBlinkObj[i].gameObject.SetActive(true);
+            cutBlinkObj[i].SetActive(true);
         }
         yield return new WaitForEndOfFrame();
         // Also ends the endless SpawnSpray loop started alongside this coroutine.

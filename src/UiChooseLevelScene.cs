@@ -150,7 +150,7 @@ public class UiChooseLevelScene : MonoBehaviour
         if (sprIndex == 0)//ako je na pocetku, prvi index gde su slike
         {
             // The first level shows no popup and loads at once.
-            Destroy(PopUp.gameObject);
+            Destroy(PopUp);
         }
         else
         {

@@ -38,8 +38,8 @@ public class XRayTool : MonoBehaviour {
             // count 4; the key is deleted so a later scan starts from zero.
             if (col.transform.parent.childCount <= count) {
                 PlayerPrefs.DeleteKey(Const.XRAY);
-                toolCopy.gameObject.GetComponent<BoxCollider2D>().enabled = false;
-                toolCopy.gameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
+                toolCopy.GetComponent<BoxCollider2D>().enabled = false;
+                toolCopy.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
                 foreach (GameObject xRayImage in XRay) {
                     xRayImage.AddComponent<BoxCollider2D>();
                     BlinkAnimation.instance.ActivateNextBlinkAnim(xRayImage);

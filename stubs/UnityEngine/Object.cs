@@ -70,7 +70,6 @@ namespace UnityEngine
 
         public string tag { get; set; }
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
 
         public bool activeInHierarchy
